@@ -40,14 +40,12 @@ public class PlayerControlManager : MonoBehaviour
         controls.OnFoot.ChangeGameMode.performed += ctx => CycleGameMode();
         controls.Building.ChangeGameMode.performed += ctx => CycleGameMode();
         controls.Magic.ChangeGameMode.performed += ctx => CycleGameMode();
-        
-        //Default Gamemode
-        SetGameMode(GameMode.OnFoot);
     }
 
     private void OnEnable()
     {
-        controls?.Enable();
+        // Enables only the current mode's map, OnFoot at the start.
+        if (controls != null) SetGameMode(currentMode);
     }
     
     private void OnDisable()
