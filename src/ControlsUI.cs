@@ -134,21 +134,18 @@ public class ControlsUI : MonoBehaviour
                 // Each case shows the icon of the next mode in the cycle, not the current one.
                 SetControlImagesActive(1);
                 controlsImages[0].sprite = buildGamemodeSprite;
-                PlayerControlManager.SetGameMode(PlayerControlManager.GameMode.OnFoot);
                 break;
             case 1:
                 isScaling = true;
                 // A default context is passed because ChangeBuildingModeUI never reads it.
                 ChangeBuildingModeUI(new InputAction.CallbackContext());
                 controlsImages[0].sprite = magicGamemodeSprite;
-                PlayerControlManager.SetGameMode(PlayerControlManager.GameMode.Building);
                 break;
             case 2:
                 SetControlImagesActive(3);
                 controlsImages[0].sprite = thirdPersonGamemodeSprite;
                 controlsImages[1].sprite = explodeSprite;
                 controlsImages[2].sprite = teleportSprite;
-                PlayerControlManager.SetGameMode(PlayerControlManager.GameMode.Magic);
                 break;
             default:
                 Debug.Log("Gamemode Not Found :(");
