@@ -42,7 +42,8 @@ public class MagicMode : MonoBehaviour
         // explosion.
         transform.Find("Player Camera").parent = null;
 
-        StartCoroutine(ExplodeObject(gameObject));
+        // Runs on the camera's handler, which outlives the player, so the blocks are still removed.
+        playerCamera.GetComponent<CameraHandler>().StartCoroutine(ExplodeObject(gameObject));
     }
 
     private void ExplodeOther(UnityEngine.InputSystem.InputAction.CallbackContext ctx)
@@ -101,8 +102,7 @@ public class MagicMode : MonoBehaviour
                 }
             }
         }
-        // The coroutine runs on this component, so destroying g, even when it is the player, only
-        // ends it if this object goes too.
+        // The coroutine runs on a behaviour that outlives g, so destroying g does not end it.
         Destroy(g);
         yield return new WaitForSeconds(30f);
         foreach (GameObject b in blocks)
