@@ -133,7 +133,8 @@ public class CameraHandler : MonoBehaviour
                 }
             }
         }
-        else
+        // A camera that Explode Self left without a parent holds its pose.
+        else if (transform.parent)
         {
             pitch = Mathf.Clamp(pitch, -90f, 80f); 
             // In first person the whole parent turns with yaw, so the character faces where the
