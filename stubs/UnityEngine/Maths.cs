@@ -83,7 +83,7 @@ namespace UnityEngine
             get
             {
                 Vector3 f = this * new Vector3(0, 0, 1), r = this * new Vector3(1, 0, 0), u = this * new Vector3(0, 1, 0);
-                return new Vector3(Deg(MathF.Asin(Math.Clamp(-f.y, -1f, 1f))), Deg(MathF.Atan2(f.x, f.z)), Deg(MathF.Atan2(r.y, u.y)));
+                return new Vector3(Deg(MathF.Atan2(-f.y, MathF.Sqrt(f.x * f.x + f.z * f.z))), Deg(MathF.Atan2(f.x, f.z)), Deg(MathF.Atan2(r.y, u.y)));
             }
         }
 
