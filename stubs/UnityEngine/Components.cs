@@ -40,18 +40,12 @@ namespace UnityEngine
     // Reads the Resources folder beside the build; an asset holds its file's name.
     public static class Resources
     {
-        private static string Folder(string path) => Path.Combine(AppContext.BaseDirectory, "Resources", path);
-
-        public static T Load<T>(string path) where T : Object, new()
-        {
-            string folder = Folder(Path.GetDirectoryName(path));
-            string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-            return file is null ? null : new T { name = Path.GetFileNameWithoutExtension(file) };
-        }
+        public static T Load<T>(string path) where T : Object, new() =>
+            LoadAll<T>(Path.GetDirectoryName(path)).FirstOrDefault(a => a.name == Path.GetFileName(path));
 
         public static T[] LoadAll<T>(string path) where T : Object, new()
         {
-            string folder = Folder(path);
+            string folder = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             if (!Directory.Exists(folder)) return new T[0];
             return Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => new T { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
