@@ -211,9 +211,12 @@ public class PlayerMove : MonoBehaviour
 
     private void KillPlayer()
     {
-        // The offset is passed unscaled, as one whole displacement.
-        Vector3 move = spawnPoint - transform.position;
-        characterController.Move(move);
+        // Placed with the controller off, as a Move from below level geometry would stop on it;
+        // the fall's speed is not kept.
+        characterController.enabled = false;
+        transform.position = spawnPoint;
+        characterController.enabled = true;
+        playerVelocity = Vector3.zero;
     }
     
 }

@@ -54,5 +54,16 @@ public class PlayerMoveTests : SceneTest
         Frames(1.5f);
         AssertNear(Player.transform.position, 0, 1, 0);
         Assert.That(Flag("IsGrounded"), Is.True);
+
+        // Steered back under the ground while falling, the player still comes back on top of it.
+        Device.Press("Move", new Vector2(1, 0));
+        Frames(2.2f);
+        Device.Release("Move");
+        Frames(0.4f);
+        Device.Press("Move", new Vector2(-1, 0));
+        Frames(0.2f);
+        Device.Release("Move");
+        Frames(1.5f);
+        AssertNear(Player.transform.position, 0, 1, 0);
     }
 }

@@ -18,6 +18,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public abstract Bounds bounds { get; }
+        public bool enabled { get; set; } = true;
     }
 
     public class BoxCollider : Collider
@@ -92,7 +93,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        internal static IEnumerable<Collider> Colliders() => GameObject.Active<Collider>(Engine.objects);
+        internal static IEnumerable<Collider> Colliders() => GameObject.Active<Collider>(Engine.objects).Where(c => c.enabled);
 
         // Without a mask, the Ignore Raycast layer is skipped.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) =>
