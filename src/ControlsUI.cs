@@ -73,21 +73,8 @@ public class ControlsUI : MonoBehaviour
         PlayerControlManager.Controls.Building.ChangeGameMode.performed += ChangeGameMode;
 
         // Building Mode Controls
-        PlayerControlManager.Controls.Building.ChangeBuildingMode.performed += ctx => { if (isScaling) { isScaling = false; ChangeBuildingModeUI(ctx); }};
-        // While scaling this toggles the direction and swaps the hint icon; while rotating it
-        // returns to scaling.
-        PlayerControlManager.Controls.Building.ChangeScaleMode.performed += ctx => {
-            if (isScaling)
-            {
-                scalingUp = !scalingUp;
-                controlsImages[4].sprite = scalingUp ? shrinkSprite : expandSprite;
-            }
-            else
-            {
-                isScaling = true;
-                ChangeBuildingModeUI(ctx);
-            }
-        };
+        PlayerControlManager.Controls.Building.ChangeBuildingMode.performed += ChangeBuildingMode;
+        PlayerControlManager.Controls.Building.ChangeScaleMode.performed += ChangeScaleMode;
 
         // OnGamepadInput
         PlayerControlManager.Controls.Building.ScaleRotateX.performed += ScaleUI;
@@ -107,9 +94,9 @@ public class ControlsUI : MonoBehaviour
         PlayerControlManager.Controls.OnFoot.ChangeGameMode.performed -= ChangeGameMode;
         PlayerControlManager.Controls.Building.ChangeGameMode.performed -= ChangeGameMode;
 
-        // Only a method is removed here, but the handlers added in OnEnable are lambdas, so the
-        // building-mode handlers stay attached after disable and pile up on each re-enable.
-        PlayerControlManager.Controls.Building.ChangeBuildingMode.performed -= ChangeBuildingModeUI;
+        // Building Mode Controls
+        PlayerControlManager.Controls.Building.ChangeBuildingMode.performed -= ChangeBuildingMode;
+        PlayerControlManager.Controls.Building.ChangeScaleMode.performed -= ChangeScaleMode;
 
         // OnGamepadInput
         PlayerControlManager.Controls.Building.ScaleRotateX.performed -= ScaleUI;
@@ -123,6 +110,28 @@ public class ControlsUI : MonoBehaviour
 
         PlayerControlManager.Controls.Magic.ChangeGameMode.performed -= ChangeGameMode;
     }
+
+    private void ChangeBuildingMode(InputAction.CallbackContext ctx)
+    {
+        if (isScaling) { isScaling = false; ChangeBuildingModeUI(ctx); }
+    }
+
+    // While scaling this toggles the direction and swaps the hint icon; while rotating it
+    // returns to scaling.
+    private void ChangeScaleMode(InputAction.CallbackContext ctx)
+    {
+        if (isScaling)
+        {
+            scalingUp = !scalingUp;
+            controlsImages[4].sprite = scalingUp ? shrinkSprite : expandSprite;
+        }
+        else
+        {
+            isScaling = true;
+            ChangeBuildingModeUI(ctx);
+        }
+    }
+
     private void ChangeGameMode(InputAction.CallbackContext context)
     {
         // CHANGE GAMEMODE

@@ -1,4 +1,5 @@
 using NUnit.Framework;
+using UnityEngine;
 using UnityEngine.InputSystem;
 
 public class ControlsUITests : SceneTest
@@ -43,5 +44,12 @@ public class ControlsUITests : SceneTest
 
         Tap("Change Scale Mode");
         Assert.That(Hud, Does.EndWith("|expandSprite|rotateModeSprite"));
+
+        // Disabled and enabled again, the panel still answers a press once.
+        GameObject canvas = GameObject.Find("Canvas");
+        canvas.SetActive(false);
+        canvas.SetActive(true);
+        Tap("Change Scale Mode");
+        Assert.That(Hud, Does.EndWith("|shrinkSprite|rotateModeSprite"));
     }
 }
