@@ -38,15 +38,6 @@ public class CameraHandler : MonoBehaviour
         pitch = transform.localEulerAngles.x;
         playerCamera.allowMSAA = false;
         playerCamera.targetTexture = camTexture;
-        
-        PlayerControlManager.Controls.OnFoot.Look.performed += OnLookInput;
-        PlayerControlManager.Controls.OnFoot.Look.canceled += OnLookCanceled;
-
-        PlayerControlManager.Controls.Building.Look.performed += OnLookInput;
-        PlayerControlManager.Controls.Building.Look.canceled += OnLookCanceled;
-
-        PlayerControlManager.Controls.Magic.Look.performed += OnLookInput;
-        PlayerControlManager.Controls.Magic.Look.canceled += OnLookCanceled;
 
         // These three handlers follow the mode cycle: leaving OnFoot or Building goes to first
         // person, and leaving Magic returns to third person.
@@ -61,6 +52,20 @@ public class CameraHandler : MonoBehaviour
         PlayerControlManager.Controls.Magic.ZoomOut.performed += ctx => playerCamera.fieldOfView = 90;
         PlayerControlManager.Controls.Magic.ZoomOut.performed += ctx => sensitivity = 0.25f;
     }
+
+    // The look handlers are added on each enable, as OnDisable removes them.
+    private void OnEnable()
+    {
+        PlayerControlManager.Controls.OnFoot.Look.performed += OnLookInput;
+        PlayerControlManager.Controls.OnFoot.Look.canceled += OnLookCanceled;
+
+        PlayerControlManager.Controls.Building.Look.performed += OnLookInput;
+        PlayerControlManager.Controls.Building.Look.canceled += OnLookCanceled;
+
+        PlayerControlManager.Controls.Magic.Look.performed += OnLookInput;
+        PlayerControlManager.Controls.Magic.Look.canceled += OnLookCanceled;
+    }
+
     /// <summary>
     /// The ZoomIn, ZoomOut and ChangeGameMode lambdas are never removed, so they stay attached
     /// after this component is disabled.

@@ -13,6 +13,13 @@ public class CameraHandlerTests : SceneTest
         Tap("Look", 720, 0);
         Assert.That(Look.y, Is.EqualTo(180).Within(0.01));
         AssertNear(CameraTransform.position, -1, 7.75f, 8);
+
+        // Disabled and enabled again, the camera still answers Look.
+        GameObject camera = CameraTransform.gameObject;
+        camera.SetActive(false);
+        camera.SetActive(true);
+        Tap("Look", 360, 0);
+        Assert.That(Look.y, Is.EqualTo(270).Within(0.01));
     }
 
     [Test]
