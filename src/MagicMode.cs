@@ -68,8 +68,8 @@ public class MagicMode : MonoBehaviour
     /// </summary>
     IEnumerator ExplodeObject(GameObject g)
     {
-        g.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/Strike SFX");
-        g.GetComponent<AudioSource>().Play();
+        // Plays from an object of its own at g's place, so destroying g does not cut it off.
+        AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audio/Strike SFX"), g.transform.position);
         List<GameObject> blocks = new List<GameObject>();
 
         //Breaks the game object into smaller game objects to visually appear as an explosion

@@ -15,8 +15,9 @@ public class MagicModeTests : SceneTest
     {
         GameObject crate = GameObject.Find("Crate");
         Tap("Explode Other");
-        Assert.That(crate.GetComponent<AudioSource>().clip.name, Is.EqualTo("Strike SFX"));
-        Assert.That(crate.GetComponent<AudioSource>().isPlaying, Is.True);
+        AudioSource strike = GameObject.Find("One shot audio").GetComponent<AudioSource>();
+        Assert.That(strike.clip.name, Is.EqualTo("Strike SFX"));
+        Assert.That(strike.isPlaying, Is.True);
         Assert.That((bool)crate, Is.False);
         Assert.That(Blocks, Is.EqualTo(125));
         Frames(30);

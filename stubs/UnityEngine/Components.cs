@@ -22,6 +22,16 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
+
+        // Plays on a new object at that point; as the stand-in's clips have no length, it stays.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            GameObject g = new GameObject("One shot audio");
+            g.transform.position = position;
+            AudioSource source = g.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+        }
     }
 
     // Keeps the values set.
