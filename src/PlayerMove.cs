@@ -63,9 +63,9 @@ public class PlayerMove : MonoBehaviour
         PlayerControlManager.Controls.OnFoot.Move.performed += OnMove;
         PlayerControlManager.Controls.Building.Move.performed += OnMove;
         PlayerControlManager.Controls.Magic.Move.performed += OnMove;
-        PlayerControlManager.Controls.OnFoot.Move.canceled += ctx => movementInput = Vector2.zero;
-        PlayerControlManager.Controls.Building.Move.canceled += ctx => movementInput = Vector2.zero;
-        PlayerControlManager.Controls.Magic.Move.canceled += ctx => movementInput = Vector2.zero;
+        PlayerControlManager.Controls.OnFoot.Move.canceled += OnMoveCanceled;
+        PlayerControlManager.Controls.Building.Move.canceled += OnMoveCanceled;
+        PlayerControlManager.Controls.Magic.Move.canceled += OnMoveCanceled;
         PlayerControlManager.Controls.OnFoot.Jump.performed += Jump;
         PlayerControlManager.Controls.Building.Jump.performed += Jump;
         PlayerControlManager.Controls.Magic.Jump.performed += Jump;
@@ -77,6 +77,9 @@ public class PlayerMove : MonoBehaviour
         PlayerControlManager.Controls.OnFoot.Move.performed -= OnMove;
         PlayerControlManager.Controls.Building.Move.performed -= OnMove;
         PlayerControlManager.Controls.Magic.Move.performed -= OnMove;
+        PlayerControlManager.Controls.OnFoot.Move.canceled -= OnMoveCanceled;
+        PlayerControlManager.Controls.Building.Move.canceled -= OnMoveCanceled;
+        PlayerControlManager.Controls.Magic.Move.canceled -= OnMoveCanceled;
         PlayerControlManager.Controls.OnFoot.Jump.performed -= Jump;
         PlayerControlManager.Controls.Building.Jump.performed -= Jump;
         PlayerControlManager.Controls.Magic.Jump.performed -= Jump;
@@ -86,6 +89,11 @@ public class PlayerMove : MonoBehaviour
     private void OnMove(InputAction.CallbackContext ctx)
     {
         movementInput = ctx.ReadValue<Vector2>();
+    }
+
+    private void OnMoveCanceled(InputAction.CallbackContext ctx)
+    {
+        movementInput = Vector2.zero;
     }
     
     //---------------------------------- UPDATE ========================================================================
