@@ -56,7 +56,8 @@ public class MagicMode : MonoBehaviour
             // If the object is not self and the object isn't tagged "Ground"
             if (hit.collider.gameObject != gameObject && !hit.collider.CompareTag("Ground"))
             {
-                StartCoroutine(ExplodeObject(hit.collider.gameObject));
+                // On the camera's handler too, so the blocks still go if the player explodes itself.
+                playerCamera.GetComponent<CameraHandler>().StartCoroutine(ExplodeObject(hit.collider.gameObject));
                 return;
             }
         }
