@@ -196,13 +196,13 @@ public class ControlsUI : MonoBehaviour
             {
                 case "Scale/Rotate X":
                     // Rotate sprites are ordered Y, X, Z in pairs, so X uses 2 and 3.
-                    controlsImages[1].sprite = ((context.ReadValueAsButton())) ? rotateAxisImages[2] : rotateAxisImages[3];
+                    controlsImages[1].sprite = (context.ReadValueAsButton()) ? rotateAxisImages[2] : rotateAxisImages[3];
                     break;
                 case "Scale/Rotate Y":
-                    controlsImages[2].sprite = ((context.ReadValueAsButton())) ? rotateAxisImages[0] : rotateAxisImages[1];
+                    controlsImages[2].sprite = (context.ReadValueAsButton()) ? rotateAxisImages[0] : rotateAxisImages[1];
                     break;
                 case "Scale/Rotate Z":
-                    controlsImages[3].sprite = ((context.ReadValueAsButton())) ? rotateAxisImages[4] : rotateAxisImages[5];
+                    controlsImages[3].sprite = (context.ReadValueAsButton()) ? rotateAxisImages[4] : rotateAxisImages[5];
                     break;
                 default:
                     Debug.Log("Unhandled action: " + context.action.name);
