@@ -135,7 +135,7 @@ public class ControlsUI : MonoBehaviour
     private void ChangeGameMode(InputAction.CallbackContext context)
     {
         // CHANGE GAMEMODE
-        gamemode = (gamemode < 2) ? gamemode + 1 : gamemode = 0;
+        gamemode = (gamemode < 2) ? gamemode + 1 : 0;
 
         switch (gamemode)
         {
